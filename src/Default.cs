@@ -128,6 +128,7 @@ public class inGameMenuManagerNew : MonoBehaviour
         // The controls object is re-enabled on every answer. That assumes Update has already found
         // it by name, otherwise this throws.
         MobileControllsManager.SetActive(true);
+        RateMeScreenReminder = 1;
         PlayerPrefs.SetInt("RateMeScreenReminder", 1);
         PlayerPrefs.Save();
         Application.OpenURL(StoreLink);
@@ -143,6 +144,7 @@ public class inGameMenuManagerNew : MonoBehaviour
     {
         RateUsScreen.SetActive(false);
         MobileControllsManager.SetActive(true);
+        RateMeScreenReminder = 1;
         PlayerPrefs.SetInt("RateMeScreenReminder", 1);
         PlayerPrefs.Save();
     }
@@ -155,9 +157,8 @@ public class inGameMenuManagerNew : MonoBehaviour
     public virtual void OnLevelWasLoaded(int index)
     {
         Debug.Log("Loaded Level");
-        // RateMeScreenReminder is only read here and in Start. RemindMelater leaves it at 0, so
-        // the prompt comes back on the next fifth level. RateMe and NoThanks store 1, but this
-        // instance keeps its field value, so the change only applies from the next launch's Start.
+        // RemindMelater leaves RateMeScreenReminder at 0, so the prompt comes back on the next
+        // fifth level. RateMe and NoThanks set it to 1, here and in PlayerPrefs for later launches.
         if (Application.loadedLevel % 5 == 0 && Application.loadedLevel != 0 && RateMeScreenReminder == 0)
         {
             RateUsScreen.SetActive(true);
@@ -408,7 +409,7 @@ public class mobileControls : MonoBehaviour
         this.ratioYposBrake = (int)(Screen.height * this.standardyPosBracke / 768);
         this.ratioYPositionUpArrow = (int)(Screen.height * this.standardUpArrowYPos / 768);
         this.ratioXPositionUpArrow = (int)(Screen.width * this.standardUpArrowXPos / 1024);
-        this.ratioYPosThrottle = (int)(Screen.height * this.standardyPosThrottle / 1024);
+        this.ratioYPosThrottle = (int)(Screen.height * this.standardyPosThrottle / 768);
         // Undo size is scaled by height only and used for both width and height, so the button
         // stays square. At 1536 pixels high it is 95*1536/768 = 190.
         this.ratioUndoSize = (int)(Screen.height * this.standardUndoSize / 768);
