@@ -101,11 +101,11 @@ public static class Host
     // destroys, and a level load, after which the new scene's first frame runs as well.
     static void Frame()
     {
-        foreach (MonoBehaviour behaviour in Behaviours().Where(started.Add))
+        foreach (MonoBehaviour behaviour in Active<MonoBehaviour>().Where(started.Add))
         {
             Call(behaviour, "Start");
         }
-        foreach (GUITexture texture in GameObject.all.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<GUITexture>())
+        foreach (GUITexture texture in Active<GUITexture>())
         {
             bool inside = texture.HitTest(mouse);
             if (inside ? hovered.Add(texture) : hovered.Remove(texture))
@@ -113,7 +113,7 @@ public static class Host
                 Send(texture.gameObject, inside ? "OnMouseEnter" : "OnMouseExit");
             }
         }
-        Behaviours().ForEach(behaviour => Call(behaviour, "Update"));
+        Active<MonoBehaviour>().ForEach(behaviour => Call(behaviour, "Update"));
         foreach (var invoke in MonoBehaviour.invokes.Where(i => i.due <= Time.time).ToList())
         {
             MonoBehaviour.invokes.Remove(invoke);
@@ -133,7 +133,7 @@ public static class Host
             UnityEngine.Object.DestroyDoomed();
             Application.loadedLevel = level;
             Build(level);
-            Behaviours().ForEach(behaviour => Call(behaviour, "OnLevelWasLoaded", level));
+            Active<MonoBehaviour>().ForEach(behaviour => Call(behaviour, "OnLevelWasLoaded", level));
             Frame();
         }
     }
@@ -190,9 +190,9 @@ public static class Host
         return texture;
     }
 
-    static List<MonoBehaviour> Behaviours()
+    static List<T> Active<T>()
     {
-        return GameObject.all.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+        return GameObject.all.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().ToList();
     }
 
     static void Send(GameObject target, string message, params object[] args)

@@ -29,7 +29,7 @@ namespace UnityEngine
 
         public static void DestroyDoomed()
         {
-            foreach (Object target in doomed.ToList())
+            foreach (Object target in doomed)
             {
                 target.Kill();
             }
