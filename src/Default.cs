@@ -125,9 +125,12 @@ public class inGameMenuManagerNew : MonoBehaviour
     public virtual void RateMe()
     {
         RateUsScreen.SetActive(false);
-        // The controls object is re-enabled on every answer. That assumes Update has already found
-        // it by name, otherwise this throws.
-        MobileControllsManager.SetActive(true);
+        // The controls object is re-enabled on every answer, where Update has found it by name; a
+        // build that is not for mobile has removed it.
+        if ((UnityEngine.Object)MobileControllsManager != null)
+        {
+            MobileControllsManager.SetActive(true);
+        }
         RateMeScreenReminder = 1;
         PlayerPrefs.SetInt("RateMeScreenReminder", 1);
         PlayerPrefs.Save();
@@ -137,13 +140,19 @@ public class inGameMenuManagerNew : MonoBehaviour
     public virtual void RemindMelater()
     {
         RateUsScreen.SetActive(false);
-        MobileControllsManager.SetActive(true);
+        if ((UnityEngine.Object)MobileControllsManager != null)
+        {
+            MobileControllsManager.SetActive(true);
+        }
     }
 
     public virtual void NoThanks()
     {
         RateUsScreen.SetActive(false);
-        MobileControllsManager.SetActive(true);
+        if ((UnityEngine.Object)MobileControllsManager != null)
+        {
+            MobileControllsManager.SetActive(true);
+        }
         RateMeScreenReminder = 1;
         PlayerPrefs.SetInt("RateMeScreenReminder", 1);
         PlayerPrefs.Save();

@@ -71,6 +71,12 @@ public class GameTests
         Assert.Contains("screens: none", answered);
         Assert.Contains("url: " + Host.Menu().StoreLink + " | RateMeScreenReminder: 1", answered);
         Assert.Contains("screens: none", Do("load 10"));
+
+        // A desktop build has removed the mobile controls: an answer still holds.
+        Start();
+        Host.Menu().RateMeScreenReminder = 0;
+        PlayerPrefs.SetInt("RateMeScreenReminder", 0);
+        Assert.Contains("RateMeScreenReminder: 1", Do("load 5", "wait 1", "press NoThanks"));
     }
 
     [Fact]
