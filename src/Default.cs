@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using System.Collections;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class inGameMenuManagerNew : MonoBehaviour
@@ -204,7 +201,7 @@ public class iphoneText : MonoBehaviour
         {
             Invoke("RemoveTut", 5f);
         }
-        ((GUIText) (this).gameObject.GetComponent(typeof(GUIText))).text = RuntimeServices.op_Addition("LEVEL ", Application.loadedLevel.ToString());
+        ((GUIText) (this).gameObject.GetComponent(typeof(GUIText))).text = "LEVEL " + Application.loadedLevel;
     }
 
     /// <summary>
@@ -212,7 +209,7 @@ public class iphoneText : MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        ((GUIText) (this).gameObject.GetComponent(typeof(GUIText))).text = RuntimeServices.op_Addition("LEVEL ", Application.loadedLevel.ToString());
+        ((GUIText) (this).gameObject.GetComponent(typeof(GUIText))).text = "LEVEL " + Application.loadedLevel;
     }
 
     public virtual void RemoveTut()
@@ -390,17 +387,9 @@ public class mobileControls : MonoBehaviour
         // deferred to the end of the frame, so the rest of Start still runs.
         if (!((Motorcycle_ControllerJS)(GameObject.Find("Motorcycle").GetComponent(typeof(Motorcycle_ControllerJS)))).forMobile)
         {
-            IEnumerator enumerator = UnityRuntimeServices.GetEnumerator((this).transform);
-            while (enumerator.MoveNext())
+            foreach (Transform child in this.transform)
             {
-                object obj = enumerator.Current;
-                Transform child = (obj as Transform);
-                if (!(child is Transform))
-                {
-                    child = (Transform)RuntimeServices.Coerce(obj, typeof(Transform));
-                }
                 UnityEngine.Object.Destroy((UnityEngine.Object)child.gameObject);
-                UnityRuntimeServices.Update(enumerator, child);
             }
             UnityEngine.Object.Destroy((UnityEngine.Object) (this).gameObject);
         }
