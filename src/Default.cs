@@ -33,10 +33,6 @@ public class inGameMenuManagerNew : MonoBehaviour
     /// Only the first instance survives scene loads. Every later copy, such as one placed in
     /// another scene, destroys itself in Start, so its inspector values never take effect.
     /// </summary>
-    static inGameMenuManagerNew()
-    {
-    }
-
     public virtual void Start()
     {
         // A nonzero inspector value skips the saved preference, so the rating prompt can be turned
@@ -47,18 +43,18 @@ public class inGameMenuManagerNew : MonoBehaviour
         }
         if (!created)
         {
-            UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object) (this).gameObject);
+            UnityEngine.Object.DontDestroyOnLoad(this.gameObject);
             created = true;
         }
         else
         {
-            UnityEngine.Object.Destroy((UnityEngine.Object) (this).gameObject);
+            UnityEngine.Object.Destroy(this.gameObject);
         }
     }
 
     public virtual void Update()
     {
-        if ((UnityEngine.Object)MobileControllsManager == null)
+        if (MobileControllsManager == null)
         {
             MobileControllsManager = GameObject.Find("MobileControlsManager");
         }
@@ -116,7 +112,7 @@ public class inGameMenuManagerNew : MonoBehaviour
     /// </summary>
     public virtual void LoadNextLevel()
     {
-        Application.LoadLevel((Application.loadedLevel + 1));
+        Application.LoadLevel(Application.loadedLevel + 1);
     }
 
     public virtual void RateMe()
@@ -124,7 +120,7 @@ public class inGameMenuManagerNew : MonoBehaviour
         RateUsScreen.SetActive(false);
         // The controls object is re-enabled on every answer, where Update has found it by name; a
         // build that is not for mobile has removed it.
-        if ((UnityEngine.Object)MobileControllsManager != null)
+        if (MobileControllsManager != null)
         {
             MobileControllsManager.SetActive(true);
         }
@@ -137,7 +133,7 @@ public class inGameMenuManagerNew : MonoBehaviour
     public virtual void RemindMelater()
     {
         RateUsScreen.SetActive(false);
-        if ((UnityEngine.Object)MobileControllsManager != null)
+        if (MobileControllsManager != null)
         {
             MobileControllsManager.SetActive(true);
         }
@@ -146,7 +142,7 @@ public class inGameMenuManagerNew : MonoBehaviour
     public virtual void NoThanks()
     {
         RateUsScreen.SetActive(false);
-        if ((UnityEngine.Object)MobileControllsManager != null)
+        if (MobileControllsManager != null)
         {
             MobileControllsManager.SetActive(true);
         }
@@ -188,20 +184,20 @@ public class iphoneText : MonoBehaviour
     {
         // Touch platforms swap in the alternate tutorial texture before the level check can clear
         // it.
-        if ((Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer))
+        if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            ((GUITexture) (this).gameObject.GetComponent(typeof(GUITexture))).texture = this.texture2;
+            ((GUITexture)this.gameObject.GetComponent(typeof(GUITexture))).texture = this.texture2;
         }
         // Scenes 0 and 1 keep the tutorial texture for 5 seconds. Higher scenes clear it at once.
         if (Application.loadedLevel > 1)
         {
-            ((GUITexture) (this).gameObject.GetComponent(typeof(GUITexture))).texture = null;
+            ((GUITexture)this.gameObject.GetComponent(typeof(GUITexture))).texture = null;
         }
         else
         {
             Invoke("RemoveTut", 5f);
         }
-        ((GUIText) (this).gameObject.GetComponent(typeof(GUIText))).text = "LEVEL " + Application.loadedLevel;
+        ((GUIText)this.gameObject.GetComponent(typeof(GUIText))).text = "LEVEL " + Application.loadedLevel;
     }
 
     /// <summary>
@@ -209,12 +205,12 @@ public class iphoneText : MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        ((GUIText) (this).gameObject.GetComponent(typeof(GUIText))).text = "LEVEL " + Application.loadedLevel;
+        ((GUIText)this.gameObject.GetComponent(typeof(GUIText))).text = "LEVEL " + Application.loadedLevel;
     }
 
     public virtual void RemoveTut()
     {
-        ((GUITexture) (this).gameObject.GetComponent(typeof(GUITexture))).texture = null;
+        ((GUITexture)this.gameObject.GetComponent(typeof(GUITexture))).texture = null;
     }
 
     public virtual void Main()
@@ -232,7 +228,7 @@ public class menu_bg_resize : MonoBehaviour
 
     public virtual void Start()
     {
-        GUITexture background = (GUITexture)(this).gameObject.GetComponent(typeof(GUITexture));
+        GUITexture background = (GUITexture)this.gameObject.GetComponent(typeof(GUITexture));
         // pixelInset is a struct, so it must be copied, changed and assigned back. Changing the
         // property result directly would have no effect.
         Rect inset = background.pixelInset;
@@ -385,13 +381,13 @@ public class mobileControls : MonoBehaviour
     {
         // On non-mobile setups every child button and this object are destroyed. Destroy is
         // deferred to the end of the frame, so the rest of Start still runs.
-        if (!((Motorcycle_ControllerJS)(GameObject.Find("Motorcycle").GetComponent(typeof(Motorcycle_ControllerJS)))).forMobile)
+        if (!((Motorcycle_ControllerJS)GameObject.Find("Motorcycle").GetComponent(typeof(Motorcycle_ControllerJS))).forMobile)
         {
             foreach (Transform child in this.transform)
             {
-                UnityEngine.Object.Destroy((UnityEngine.Object)child.gameObject);
+                UnityEngine.Object.Destroy(child.gameObject);
             }
-            UnityEngine.Object.Destroy((UnityEngine.Object) (this).gameObject);
+            UnityEngine.Object.Destroy(this.gameObject);
         }
         this.bracke = GameObject.Find("brake");
         this.throttle = GameObject.Find("throttle");
