@@ -530,26 +530,21 @@ public class mobileControls : MonoBehaviour
     {
         // A touch that is just beginning or held still counts as a press. Each touch is tested
         // against both buttons.
-        Touch[] touches = Input.touches;
-        int index = 0;
-        int count = touches.Length;
-        while (index < count)
+        foreach (Touch touch in Input.touches)
         {
-            Touch ua = touches[index];
-            if ((ua.phase == TouchPhase.Began || ua.phase == TouchPhase.Stationary))
+            if (touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Stationary)
             {
-                if (((GUITexture)this.undo.GetComponent(typeof(GUITexture))).HitTest((Vector3)ua.position))
+                if (((GUITexture)this.undo.GetComponent(typeof(GUITexture))).HitTest(touch.position))
                 {
                     // Undo reloads the current scene, which restarts the level.
                     Application.LoadLevel(Application.loadedLevel);
                 }
-                if (((GUITexture)this.exit.GetComponent(typeof(GUITexture))).HitTest((Vector3)ua.position))
+                if (((GUITexture)this.exit.GetComponent(typeof(GUITexture))).HitTest(touch.position))
                 {
                     // Exit goes to scene 0, where the in-game menu hides all of its screens.
                     Application.LoadLevel(0);
                 }
             }
-            index++;
         }
     }
 
